@@ -1,0 +1,57 @@
+// The example host: what DNN does for this module, and no more. Module 1 on tab 1; per request the
+// portal settings and the signed-in user (the sign-in stand-in: cookie user=admin) in HttpContext.Items.
+using System;
+using System.Web;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+using DotNetNuke.Entities.Modules;
+using DotNetNuke.Entities.Modules.Actions;
+using DotNetNuke.Entities.Portals;
+using DotNetNuke.Entities.Users;
+
+namespace Example
+{
+    public class Global : HttpApplication
+    {
+        protected void Application_Start(object sender, EventArgs e)
+        {
+            new ModuleController().AddModule(new ModuleInfo { ModuleID = 1, TabID = 1, ModuleTitle = "Site Scripts" });
+        }
+
+        protected void Application_BeginRequest(object sender, EventArgs e)
+        {
+            Context.Items["PortalSettings"] = new PortalSettings { PortalId = 0, PortalName = "Example Portal", AdministratorRoleName = "Administrators" };
+            HttpCookie user = Request.Cookies["user"];
+            if (user != null && user.Value == "admin")
+            {
+                Context.Items["UserInfo"] = new UserInfo { UserID = 1, Username = "admin", DisplayName = "Administrator", Roles = new[] { "Administrators" } };
+            }
+        }
+
+        public static bool IsAdmin()
+        {
+            UserInfo user = UserController.GetCurrentUserInfo();
+            return user.IsSuperUser || user.IsInRole(PortalController.GetCurrentPortalSettings().AdministratorRoleName);
+        }
+    }
+
+    // Tab 1: loads the module's view control in its init, as DNN's skin does, and shows admins its actions.
+    public class TabPage : Page
+    {
+        protected PlaceHolder pane;
+        protected PlaceHolder actions;
+
+        protected override void OnInit(EventArgs e)
+        {
+            base.OnInit(e);
+            var module = (PortalModuleBase)LoadControl("~/DesktopModules/Scriptagility/View.ascx");
+            module.ModuleConfiguration = new ModuleController().GetModule(1, 1);
+            pane.Controls.Add(module);
+            if (!Global.IsAdmin()) return;
+            foreach (ModuleAction action in ((IActionable)module).ModuleActions)
+            {
+                actions.Controls.Add(new HyperLink { Text = action.Title, NavigateUrl = action.Url });
+            }
+        }
+    }
+}
