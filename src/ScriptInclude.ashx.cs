@@ -84,7 +84,7 @@ namespace Beltetor.Scriptagility
                 var minifier = new JsMin();
                 renderedScripts = minifier.Minify(renderedScripts);
             }
-            context.Response.ContentType = "application/x-javascript";
+            context.Response.ContentType = m_ContentType;
             context.Response.AppendHeader("Content-Length", context.Response.ContentEncoding.GetByteCount(renderedScripts).ToString());
             context.Response.Write(renderedScripts);
             context.Response.Flush();

@@ -6,7 +6,6 @@ using System.Web.UI.HtmlControls;
 
 using Beltetor.Scriptagility;
 using DotNetNuke.Entities.Modules;
-using DotNetNuke.Entities.Portals;
 using Xunit;
 
 namespace Tests
@@ -41,15 +40,10 @@ namespace Tests
                 new ScriptInfo { ModuleId = moduleId, ScriptName = placement.ToString(), Placement = placement, Script = placement + "[Module:ModuleID]", EnableTokenReplace = placement == ScriptInfo.EPlacement.InPlace }.SaveScript();
             }
 
-            AppDomain.CurrentDomain.SetData(".appPath", AppDomain.CurrentDomain.BaseDirectory);
-            AppDomain.CurrentDomain.SetData(".appVPath", "/");
-            AppDomain.CurrentDomain.SetData(".hostingVirtualPath", "/");
-            AppDomain.CurrentDomain.SetData(".hostingInstallDir", "/");
             var writer = new StringWriter();
-            var context = new HttpContext(new HttpRequest("Default.aspx", "http://127.0.0.1/Default.aspx", ""), new HttpResponse(writer));
-            context.Items["PortalSettings"] = new PortalSettings { AdministratorRoleName = "Administrators" };
-            HttpContext.Current = context;
+            HttpContext context = Web.Request("Default.aspx", "", writer);
             ((IHttpHandler)new TabPage()).ProcessRequest(context);
+            context.Response.Flush();
             string html = writer.ToString();
 
             Assert.Matches("<head>.*Head\\[Module:ModuleID\\].*</head>", html.Replace("\n", ""));
