@@ -93,7 +93,7 @@ namespace Beltetor.Scriptagility
             script.ScriptOrder = info.ScriptOrder;
             script.ContentType = info.ContentType;
 
-            script.SaveScript();
+            script.ScriptId = script.SaveScript();
 
             return script.ScriptId;
         }

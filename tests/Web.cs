@@ -1,8 +1,10 @@
 using System;
 using System.IO;
+using System.Runtime.CompilerServices;
 using System.Text;
 using System.Web;
 using System.Web.Hosting;
+using Beltetor.Scriptagility;
 using DotNetNuke.Entities.Portals;
 using DotNetNuke.Entities.Users;
 
@@ -15,6 +17,8 @@ namespace Tests
 
         static Web()
         {
+            // The data provider reads its settings from app.config before ASP.NET's hosting is set up.
+            RuntimeHelpers.RunClassConstructor(typeof(DataProvider).TypeHandle);
             AppDomain.CurrentDomain.SetData(".appPath", AppDomain.CurrentDomain.BaseDirectory);
             AppDomain.CurrentDomain.SetData(".appVPath", "/");
             AppDomain.CurrentDomain.SetData(".hostingVirtualPath", "/");
