@@ -1,9 +1,12 @@
 // The example host: what DNN does for this module, and no more. Module 1 on tab 1; per request the
-// portal settings and the signed-in user (the sign-in stand-in: cookie user=admin) in HttpContext.Items.
+// portal settings and the signed-in user (the sign-in stand-in: cookie user=admin) in HttpContext.Items;
+// the tab's page; DNN's export and import of a module.
 using System;
+using System.IO;
 using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
+using Beltetor.Scriptagility;
 using DotNetNuke.Entities.Modules;
 using DotNetNuke.Entities.Modules.Actions;
 using DotNetNuke.Entities.Portals;
@@ -52,6 +55,31 @@ namespace Example
             {
                 actions.Controls.Add(new HyperLink { Text = action.Title, NavigateUrl = action.Url });
             }
+        }
+    }
+
+    // DNN's Export Content and Import Content, for admins: GET answers the module's export, POST imports the XML posted.
+    public class Portable : IHttpHandler
+    {
+        public bool IsReusable { get { return false; } }
+
+        public void ProcessRequest(HttpContext context)
+        {
+            if (!Global.IsAdmin())
+            {
+                context.Response.StatusCode = 403;
+                return;
+            }
+            int moduleId = int.Parse(context.Request.QueryString["moduleId"]);
+            IPortable controller = new ScriptagilityController();
+            if (context.Request.HttpMethod == "POST")
+            {
+                string content = new StreamReader(context.Request.InputStream).ReadToEnd();
+                controller.ImportModule(moduleId, content, "01.00.00", UserController.GetCurrentUserInfo().UserID);
+                return;
+            }
+            context.Response.ContentType = "text/xml";
+            context.Response.Write(controller.ExportModule(moduleId));
         }
     }
 }
