@@ -23,7 +23,7 @@ namespace Example
 
         protected void Application_BeginRequest(object sender, EventArgs e)
         {
-            Context.Items["PortalSettings"] = new PortalSettings { PortalId = 0, PortalName = "Example Portal", AdministratorRoleName = "Administrators" };
+            Context.Items["PortalSettings"] = new PortalSettings { PortalName = "Example Portal", AdministratorRoleName = "Administrators" };
             HttpCookie user = Request.Cookies["user"];
             if (user != null && user.Value == "admin")
             {

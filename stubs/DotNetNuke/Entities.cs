@@ -14,7 +14,6 @@ namespace DotNetNuke.Entities.Modules
     {
         public int ModuleID { get; set; }
         public int TabID { get; set; }
-        public int PortalID { get; set; }
         public string ModuleTitle { get; set; }
     }
 
@@ -68,17 +67,15 @@ namespace DotNetNuke.Entities.Modules.Actions
 {
     public class ModuleAction
     {
-        public int ID { get; set; }
         public string Title { get; set; }
         public string Url { get; set; }
-        public SecurityAccessLevel Secure { get; set; }
     }
 
     public class ModuleActionCollection : List<ModuleAction>
     {
         public ModuleAction Add(int ID, string Title, string CmdName, string CmdArg, string Icon, string Url, bool UseActionEvent, SecurityAccessLevel Secure, bool Visible, bool NewWindow)
         {
-            var action = new ModuleAction { ID = ID, Title = Title, Url = Url, Secure = Secure };
+            var action = new ModuleAction { Title = Title, Url = Url };
             Add(action);
             return action;
         }
@@ -89,7 +86,6 @@ namespace DotNetNuke.Entities.Portals
 {
     public class PortalSettings
     {
-        public int PortalId { get; set; }
         public string PortalName { get; set; }
         public string AdministratorRoleName { get; set; }
     }

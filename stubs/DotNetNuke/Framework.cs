@@ -33,12 +33,8 @@ namespace DotNetNuke.Framework.Providers
         {
             Attributes = new NameValueCollection();
             foreach (XmlAttribute attribute in attributes) Attributes.Add(attribute.Name, attribute.Value);
-            Name = Attributes["name"];
-            Type = Attributes["type"];
         }
 
-        public string Name { get; private set; }
-        public string Type { get; private set; }
         public NameValueCollection Attributes { get; private set; }
     }
 
