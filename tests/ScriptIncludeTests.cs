@@ -20,7 +20,7 @@ namespace Tests
         public void ProcessRequest_ServesExternalScriptsMinifiedOrByName()
         {
             const int moduleId = 501;
-            foreach (ScriptInfo old in ScriptInfo.GetScriptByModuleId(moduleId)) ScriptInfo.DeleteScript(old.ScriptId);
+            Web.DeleteScripts(moduleId);
             new ScriptInfo { ModuleId = moduleId, ScriptName = "js", Placement = ScriptInfo.EPlacement.External, Script = "var  a = '[Module:ModuleID]'; // {{SYS:AppRoot}}\nb( '{{SYS:AppRoot}}' )", ScriptOrder = 1 }.SaveScript();
             new ScriptInfo { ModuleId = moduleId, ScriptName = "css", Placement = ScriptInfo.EPlacement.External, Script = "p  { color : red }", ContentType = "text/css", ScriptOrder = 2 }.SaveScript();
             new ScriptInfo { ModuleId = moduleId, ScriptName = "head", Placement = ScriptInfo.EPlacement.Head, Script = "head()" }.SaveScript();

@@ -9,7 +9,7 @@ namespace Tests
         public void Scripts_AreSavedListedFoundUpdatedAndDeleted()
         {
             const int moduleId = 301;
-            foreach (ScriptInfo old in ScriptInfo.GetScriptByModuleId(moduleId)) ScriptInfo.DeleteScript(old.ScriptId);
+            Web.DeleteScripts(moduleId);
 
             var external = new ScriptInfo { ModuleId = moduleId, ScriptName = "ext", Placement = ScriptInfo.EPlacement.External, Script = "e()", ContentType = "text/css", ScriptOrder = 2 };
             var head = new ScriptInfo { ModuleId = moduleId, ScriptName = "head", Placement = ScriptInfo.EPlacement.Head, Script = "h()", EnableTokenReplace = true, ScriptOrder = 1 };

@@ -10,10 +10,8 @@ namespace Tests
         [Fact]
         public void ExportedScripts_ImportIntoAnotherModule()
         {
-            foreach (int moduleId in new[] { 701, 702 })
-            {
-                foreach (ScriptInfo old in ScriptInfo.GetScriptByModuleId(moduleId)) ScriptInfo.DeleteScript(old.ScriptId);
-            }
+            Web.DeleteScripts(701);
+            Web.DeleteScripts(702);
             new ScriptInfo { ModuleId = 701, ScriptName = "a", Placement = ScriptInfo.EPlacement.Head, Script = "<b>a</b>", ScriptOrder = 1 }.SaveScript();
             new ScriptInfo { ModuleId = 701, ScriptName = "b", Placement = ScriptInfo.EPlacement.External, Script = "b()", EnableTokenReplace = true, ContentType = "text/css", ScriptOrder = 2 }.SaveScript();
             new ScriptInfo { ModuleId = 702, ScriptName = "replaced", Script = "old()" }.SaveScript();

@@ -34,7 +34,7 @@ namespace Tests
         {
             const int moduleId = 401;
             new ModuleController().AddModule(new ModuleInfo { ModuleID = moduleId, TabID = 1, ModuleTitle = "T" });
-            foreach (ScriptInfo old in ScriptInfo.GetScriptByModuleId(moduleId)) ScriptInfo.DeleteScript(old.ScriptId);
+            Web.DeleteScripts(moduleId);
             foreach (ScriptInfo.EPlacement placement in Enum.GetValues(typeof(ScriptInfo.EPlacement)))
             {
                 new ScriptInfo { ModuleId = moduleId, ScriptName = placement.ToString(), Placement = placement, Script = placement + "[Module:ModuleID]", EnableTokenReplace = placement == ScriptInfo.EPlacement.InPlace }.SaveScript();

@@ -34,6 +34,12 @@ namespace Tests
         public override byte[] GetPreloadedEntityBody() { return _body; }
         public override string GetKnownRequestHeader(int index) { return index == HeaderContentLength ? _body.Length.ToString() : null; }
 
+        // Starts a test's module with no scripts.
+        public static void DeleteScripts(int moduleId)
+        {
+            foreach (ScriptInfo old in ScriptInfo.GetScriptByModuleId(moduleId)) ScriptInfo.DeleteScript(old.ScriptId);
+        }
+
         public static HttpContext Request(string page, string query, StringWriter output, bool admin = false, string body = null)
         {
             var context = new HttpContext(new Web(page, query, output, body));
