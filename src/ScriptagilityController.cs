@@ -54,11 +54,6 @@ namespace Beltetor.Scriptagility
 
 
                     ArrayList currentScripts = ScriptInfo.GetScriptByModuleId(ModuleID);
-                    foreach (ScriptInfo script in currentScripts)
-                    {
-                        ScriptInfo.DeleteScript(script.ScriptId);
-                    }
-
                     foreach (ScriptInfo item in scriptsList)
                     {
                         item.ScriptId = 0;
@@ -66,12 +61,17 @@ namespace Beltetor.Scriptagility
                         item.SaveScript();
                     }
 
+                    foreach (ScriptInfo script in currentScripts)
+                    {
+                        ScriptInfo.DeleteScript(script.ScriptId);
+                    }
+
                 }
 
             }
             catch (Exception)
             {
-
+                throw;
             }
 
         }

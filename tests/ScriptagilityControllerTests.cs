@@ -28,6 +28,12 @@ namespace Tests
             Assert.True(imported[1].EnableTokenReplace);
             Assert.Equal("text/css", imported[1].ContentType);
             Assert.Equal(2, ScriptInfo.GetScriptByModuleId(701).Count);
+
+            // A failed import is reported, and the module keeps its scripts.
+            Assert.ThrowsAny<System.Exception>(() => controller.ImportModule(702, "not xml", "01.00.00", 1));
+            string longName = "<ArrayOfScriptInfo><ScriptInfo><ScriptName>" + new string('x', 300) + "</ScriptName></ScriptInfo></ArrayOfScriptInfo>";
+            Assert.ThrowsAny<System.Exception>(() => controller.ImportModule(702, longName, "01.00.00", 1));
+            Assert.Equal(2, ScriptInfo.GetScriptByModuleId(702).Count);
         }
     }
 }
