@@ -42,7 +42,7 @@ namespace Beltetor.Scriptagility
         public abstract IDataReader GetScriptByModuleId(int moduleId);
         public abstract IDataReader GetExternalScriptByModuleId(int moduleId);
         public abstract IDataReader GetScriptById(int scriptId);
-        public abstract IDataReader GetExternalScriptByName(int scriptId, string name);
+        public abstract IDataReader GetExternalScriptByName(int moduleId, string name);
 
         public abstract void DeleteScript(int scriptId);
 

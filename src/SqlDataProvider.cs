@@ -126,9 +126,9 @@ namespace Beltetor.Scriptagility
             return SqlHelper.ExecuteReader(ConnectionString, DatabaseOwner + ObjectQualifier + "Beltetor_Scriptagility_GetScriptById", scriptId);
         }
 
-        public override IDataReader GetExternalScriptByName(int scriptId, string name)
+        public override IDataReader GetExternalScriptByName(int moduleId, string name)
         {
-            return SqlHelper.ExecuteReader(ConnectionString, DatabaseOwner + ObjectQualifier + "Beltetor_Scriptagility_GetExternalScriptByName", scriptId, name);
+            return SqlHelper.ExecuteReader(ConnectionString, DatabaseOwner + ObjectQualifier + "Beltetor_Scriptagility_GetExternalScriptByName", moduleId, name);
         }
 
         public override void DeleteScript(int scriptId)
