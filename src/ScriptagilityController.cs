@@ -40,38 +40,30 @@ namespace Beltetor.Scriptagility
         {
 
             StringReader sr = new StringReader(Content);
-            try
+
+            XmlSerializer ser = new XmlSerializer(typeof(List<ScriptInfo>), new Type[] { typeof(ScriptInfo) });
+            XmlReaderSettings settings = new XmlReaderSettings();
+            settings.DtdProcessing = DtdProcessing.Prohibit;
+            settings.XmlResolver = null;
+            List<ScriptInfo> scriptsList = (List<ScriptInfo>)ser.Deserialize(XmlReader.Create(sr, settings));
+
+            if (scriptsList != null)
             {
 
-                XmlSerializer ser = new XmlSerializer(typeof(List<ScriptInfo>), new Type[] { typeof(ScriptInfo) });
-                XmlReaderSettings settings = new XmlReaderSettings();
-                settings.DtdProcessing = DtdProcessing.Prohibit;
-                settings.XmlResolver = null;
-                List<ScriptInfo> scriptsList = (List<ScriptInfo>)ser.Deserialize(XmlReader.Create(sr, settings));
 
-                if (scriptsList != null)
+                ArrayList currentScripts = ScriptInfo.GetScriptByModuleId(ModuleID);
+                foreach (ScriptInfo item in scriptsList)
                 {
-
-
-                    ArrayList currentScripts = ScriptInfo.GetScriptByModuleId(ModuleID);
-                    foreach (ScriptInfo item in scriptsList)
-                    {
-                        item.ScriptId = 0;
-                        item.ModuleId = ModuleID;
-                        item.SaveScript();
-                    }
-
-                    foreach (ScriptInfo script in currentScripts)
-                    {
-                        ScriptInfo.DeleteScript(script.ScriptId);
-                    }
-
+                    item.ScriptId = 0;
+                    item.ModuleId = ModuleID;
+                    item.SaveScript();
                 }
 
-            }
-            catch (Exception)
-            {
-                throw;
+                foreach (ScriptInfo script in currentScripts)
+                {
+                    ScriptInfo.DeleteScript(script.ScriptId);
+                }
+
             }
 
         }
