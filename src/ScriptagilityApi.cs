@@ -61,7 +61,7 @@ namespace Beltetor.Scriptagility
             script.ScriptName = info.ScriptName;
             script.PlacementInt = info.PlacementInt;
             script.Script = info.Script;
-            script.EnableTokenReplace = info.EnableTokenReplace == 1 ? true : false;
+            script.EnableTokenReplace = info.EnableTokenReplace == 1;
             script.ModuleId = info.ModuleId;
             script.ScriptOrder = info.ScriptOrder;
             script.ContentType = info.ContentType;
@@ -88,7 +88,7 @@ namespace Beltetor.Scriptagility
             script.ScriptName = info.ScriptName;
             script.PlacementInt = info.PlacementInt;
             script.Script = info.Script;
-            script.EnableTokenReplace = info.EnableTokenReplace == 1 ? true : false;
+            script.EnableTokenReplace = info.EnableTokenReplace == 1;
             script.ModuleId = info.ModuleId;
             script.ScriptOrder = info.ScriptOrder;
             script.ContentType = info.ContentType;
