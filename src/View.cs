@@ -110,11 +110,10 @@ namespace Beltetor.Scriptagility
 
             }
 
-            Literal headLiteral;
             string head = headSb.ToString();
             if (head.Length > 0)
             {
-                headLiteral = new Literal();
+                Literal headLiteral = new Literal();
                 headLiteral.Text = head;
                 Page.Header.Controls.Add(headLiteral);
             }
@@ -125,8 +124,7 @@ namespace Beltetor.Scriptagility
                 Control body = Page.FindControl("body");
                 if (body != null)
                 {
-                    Literal upperLiteral;
-                    upperLiteral = new Literal();
+                    Literal upperLiteral = new Literal();
                     upperLiteral.Text = upper;
                     body.Controls.AddAt(0, upperLiteral);
                 }
@@ -135,8 +133,7 @@ namespace Beltetor.Scriptagility
             string inplace = inplaceSb.ToString();
             if (inplace.Length > 0)
             {
-                Literal inplaceLiteral;
-                inplaceLiteral = new Literal();
+                Literal inplaceLiteral = new Literal();
                 inplaceLiteral.Text = inplace;
                 Controls.Add(inplaceLiteral);
             }
@@ -147,8 +144,7 @@ namespace Beltetor.Scriptagility
                 Control body = Page.FindControl("body");
                 if (body != null)
                 {
-                    Literal lowerLiteral;
-                    lowerLiteral = new Literal();
+                    Literal lowerLiteral = new Literal();
                     lowerLiteral.Text = lower;
                     body.Controls.Add(lowerLiteral);
                 }
